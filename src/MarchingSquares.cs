@@ -123,7 +123,7 @@ public class MarchingSquares {
         int startX = x;
         int startY = y;
 
-        int breakCount = this.tiles.Count;
+        int breakCount = this.tiles.Count * 4;
 
         do {
             this.Step(x, y);
@@ -145,8 +145,8 @@ public class MarchingSquares {
                     break;
             }
 
-            // Ends the walk after at most tiles.Count + 2 steps even if the start corner is never
-            // reached, for example when next is None. At most that many corners are returned.
+            // A whole perimeter takes at most four steps a tile. The walk ends after 4 x tiles.Count
+            // + 2 steps even if the start corner is never reached, for example when next is None.
             if (breakCount-- < 0) break; // wtf??? no idea why i need this?!??
         } while (x != startX || y != startY);
         return pixels;
