@@ -8,9 +8,14 @@ namespace Rewired
     {
         public static readonly PlayerHelper players = new PlayerHelper();
 
-        internal static void EndFrame()
+        /// <summary>Presses last one frame; a host that begins again lets go of the axes too.</summary>
+        internal static void EndFrame(bool releaseAxes)
         {
-            foreach (Player p in players.m_Players.Values) p.m_Pressed.Clear();
+            foreach (Player p in players.m_Players.Values)
+            {
+                p.m_Pressed.Clear();
+                if (releaseAxes) p.m_Axes.Clear();
+            }
         }
     }
 
@@ -27,7 +32,7 @@ namespace Rewired
 
     public sealed class Player
     {
-        private readonly Dictionary<string, float> m_Axes = new Dictionary<string, float>();
+        internal readonly Dictionary<string, float> m_Axes = new Dictionary<string, float>();
         internal readonly HashSet<string> m_Pressed = new HashSet<string>();
 
         public float GetAxisRaw(string actionName)

@@ -151,6 +151,13 @@ namespace UnityEngine
             s_KeysUp.Add(key);
         }
 
+        internal static void Clear()
+        {
+            touches = new Touch[0];
+            s_Mouse = false;
+            EndFrame();
+        }
+
         internal static void EndFrame()
         {
             s_MouseDown = s_MouseUp = false;
