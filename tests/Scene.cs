@@ -37,6 +37,11 @@ public abstract class Scene : IDisposable
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Xunit.Assert.True(expected == actual, expected + " != " + actual);
+    }
+
     protected static void Frames(int count, float deltaTime = 0.05f)
     {
         for (int i = 0; i < count; i++) EngineLoop.Step(deltaTime);
