@@ -18,6 +18,7 @@ public abstract class Scene : IDisposable
     public void Dispose()
     {
         EngineLoop.Reset();
+        Directory.Delete(Application.dataPath, true);
     }
 
     /// <summary>Adds a component to an inactive object, lets init set it up as the scene file
