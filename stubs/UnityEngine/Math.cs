@@ -139,7 +139,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) { return Math.Abs(f); }
-        public static float Clamp01(float f) { return Math.Clamp(f, 0f, 1f); }
     }
 
     public static class Random

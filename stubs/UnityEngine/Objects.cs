@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -40,7 +39,6 @@ namespace UnityEngine
         private bool m_ActiveSelf = true;
 
         public int layer;
-        public string tag = "Untagged";
         public Transform transform { get; private set; }
 
         /// <summary>As in Unity: a component type that is a Transform becomes the object's transform.</summary>
