@@ -37,9 +37,10 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        private static IEnumerable<BoxCollider2D> Colliders()
+        private static List<T> Active<T>() where T : Component
         {
-            return EngineLoop.s_Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<BoxCollider2D>()).Where(c => c != null && c.enabled).ToList();
+            return EngineLoop.s_Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>())
+                .Where(c => c != null && (!(c is Behaviour) || (c as Behaviour).enabled)).ToList();
         }
 
         /// <summary>The nearest box on a layer of layerMask that the ray enters within distance.</summary>
@@ -47,7 +48,7 @@ namespace UnityEngine
         {
             RaycastHit2D best = new RaycastHit2D { distance = distance };
             Vector2 dir = direction.normalized;
-            foreach (BoxCollider2D c in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (BoxCollider2D c in Active<BoxCollider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 Vector2 min = (Vector2)c.transform.position - c.size / 2, max = (Vector2)c.transform.position + c.size / 2;
                 float near = 0f, far = distance;
@@ -68,25 +69,29 @@ namespace UnityEngine
             return near <= far;
         }
 
+        private static void Touching(GameObject go, GameObject other)
+        {
+            foreach (MonoBehaviour m in go.m_Components.OfType<MonoBehaviour>().ToList())
+                EngineLoop.Send(m, "OnCollisionStay2D", new Collision2D { gameObject = other });
+        }
+
         /// <summary>One physics step: bodies move by their velocity, then every pair of touching
         /// boxes with a body between them is told OnCollisionStay2D.</summary>
         internal static void Simulate(float deltaTime)
         {
-            foreach (Rigidbody2D body in EngineLoop.s_Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
+            foreach (Rigidbody2D body in Active<Rigidbody2D>())
             {
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
-            List<BoxCollider2D> colliders = Colliders().ToList();
+            List<BoxCollider2D> colliders = Active<BoxCollider2D>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     BoxCollider2D a = colliders[i], b = colliders[j];
                     if ((a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) || !a.Overlaps(b)) continue;
-                    foreach (MonoBehaviour m in a.gameObject.m_Components.OfType<MonoBehaviour>().ToList())
-                        EngineLoop.Send(m, "OnCollisionStay2D", new Collision2D { gameObject = b.gameObject });
-                    foreach (MonoBehaviour m in b.gameObject.m_Components.OfType<MonoBehaviour>().ToList())
-                        EngineLoop.Send(m, "OnCollisionStay2D", new Collision2D { gameObject = a.gameObject });
+                    Touching(a.gameObject, b.gameObject);
+                    Touching(b.gameObject, a.gameObject);
                 }
             }
         }
