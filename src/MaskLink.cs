@@ -34,6 +34,8 @@ public class MaskLink : MonoBehaviour
 
     private void UpdateMaterial()
     {
+        if (m_Material == null)
+            m_Material = GetComponent<SpriteRenderer>().material;
         m_Material.SetInt("_Layer", m_Layer);
     }
 }

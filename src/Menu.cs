@@ -142,7 +142,7 @@ public class Menu : MonoBehaviour {
             // An axis must pass 0.8 to act. Both axes must then fall back under 0.01 before the
             // next step, so a held stick moves only once. Down goes to the next item and wraps to
             // the first.
-            if (v < -0.8F && !m_AxisUsed) {
+            if (v < -0.8F && !m_AxisUsed && m_Items.Count > 0) {
                 m_AxisUsed = true;
                 m_CurrentSelectionIndex = (m_CurrentSelectionIndex + 1) % m_Items.Count;
                 UpdateSelection();
@@ -221,6 +221,7 @@ public class Menu : MonoBehaviour {
     }
 
     private void UpdateValue(bool positive) {
+        if (m_Items.Count == 0) { return; }
         IMenuOption option = m_Items[m_CurrentSelectionIndex].GetComponent<IMenuOption>();
         if (option != null) {
             option.UpdateValue(positive);
@@ -228,6 +229,7 @@ public class Menu : MonoBehaviour {
     }
 
     public void DoAction() {
+        if (m_Items.Count == 0) { return; }
         IMenuOption option = m_Items[m_CurrentSelectionIndex].GetComponent<IMenuOption>();
         option.DoAction();
     }

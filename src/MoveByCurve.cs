@@ -48,7 +48,10 @@ public class MoveByCurve : MonoBehaviour
             if (m_Timer >= m_LastKeyTime && m_Loops > 0)
             {
                 if (m_LoopCounter < m_Loops)
+                {
                     m_LoopCounter++;
+                    m_Timer = 0.0f;
+                }
                 else
                 {
                     m_IsPlaying = false;

@@ -111,6 +111,7 @@ public class MoveToCamPos : MonoBehaviour
             v *= m_InitialForce;
             m_RB.velocity = v;
 
+            m_StartPoint = transform.position;
             RecalculateDir(true);
 
             TrailRenderer t = GetComponent<TrailRenderer>();
@@ -118,8 +119,6 @@ public class MoveToCamPos : MonoBehaviour
             {
                 t.DOTime(0.2f, 0.1f);
             }
-
-            m_StartPoint = transform.position;
         }
     }
 

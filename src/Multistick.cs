@@ -63,6 +63,7 @@ public class Multistick
             if (diff > 0f)
             {
                 right = true;
+                left = false;
                 //can't tap to initially move, but follow finger.
                 if (mag > lipSize)
                 {
@@ -72,6 +73,7 @@ public class Multistick
             else
             {
                 left = true;
+                right = false;
                 //can't tap to initially move, but follow finger.
                 if (mag > lipSize)
                 {

@@ -384,7 +384,7 @@ public class PlayerInput : MonoBehaviour
 			m_CurrentMoveState = INPUTMOVEMENT.DOWN;
 		}
 		
-		if ( Mathf.Abs( h ) <= 0.1f && Mathf.Abs( v ) <= 0.1f )
+		if ( Mathf.Abs( h ) <= 0.1f && v >= -0.1f )
 			m_CurrentMoveState = INPUTMOVEMENT.NONE;
 
 		if ( m_Player.GetButtonDown( "Action" ) )

@@ -54,21 +54,18 @@ public class ProximityToPlayer : MonoBehaviour
 					                                     ( Utils.Vector3to2( transform.position ) + m_CastOffset ), m_Distance, cast_mask);
 					if ( hit.collider )
 					{						
-						if ( !m_InRange )
+						if (Utils.IsLayerInMask( m_HitMask, hit.collider.gameObject.layer))
 						{
-							if (Utils.IsLayerInMask( m_HitMask, hit.collider.gameObject.layer))
+							if ( !m_InRange && m_CanFireEnter )
 							{
-								if ( m_CanFireEnter )
-								{
-									m_EnterEvent.Invoke();
-									m_InRange = true;
-								}
+								m_EnterEvent.Invoke();
+								m_InRange = true;
 							}
-							else
-							{
-								m_ExitEvent.Invoke();
-								m_InRange = false;
-							}
+						}
+						else if ( m_InRange )
+						{
+							m_ExitEvent.Invoke();
+							m_InRange = false;
 						}
 					}
 					else

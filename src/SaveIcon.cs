@@ -43,7 +43,7 @@ public class SaveIcon : MonoBehaviour
 			
 			if ( m_Image != null )
 				m_Image.enabled = false;
-		}, true ).OnComplete( () =>
+		}, true ).SetTarget( this.gameObject ).OnComplete( () =>
 		{
 			m_CanPlayStart = true;
 		} );

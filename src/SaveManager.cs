@@ -1,7 +1,10 @@
 using UnityEngine;
+using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public static class SaveManager 
@@ -55,7 +58,7 @@ public static class SaveManager
 
 		Messenger.Broadcast( "SaveStarted", MessengerMode.DONT_REQUIRE_LISTENER );
 
-		using ( FileStream file_stream = new FileStream( Application.dataPath + "/" + file_name, FileMode.Create, FileAccess.Write ) )
+		using ( FileStream file_stream = new FileStream( Application.persistentDataPath + "/" + file_name, FileMode.Create, FileAccess.Write ) )
 		{
 			BinaryFormatter bin = new BinaryFormatter();
 
@@ -71,7 +74,7 @@ public static class SaveManager
 
 	public static bool LoadObject<T>( ref T object_to_load, string file_name )
 	{
-		file_name = Application.dataPath + "/" + file_name;
+		file_name = Application.persistentDataPath + "/" + file_name;
 
 		if ( File.Exists( file_name ) )
 		{
@@ -82,6 +85,7 @@ public static class SaveManager
 				if ( file_stream.Length > 0 )
 				{
 					BinaryFormatter bin = new BinaryFormatter();
+					bin.Binder = new SaveBinder( typeof(T) );
 					
 					object_to_load = (T)bin.Deserialize( file_stream );
 				
@@ -111,14 +115,45 @@ public static class SaveManager
 		Messenger.Broadcast( "SaveStarted", MessengerMode.DONT_REQUIRE_LISTENER );
 
 
-		if ( File.Exists( Application.dataPath + "/" + file_name ) )
+		if ( File.Exists( Application.persistentDataPath + "/" + file_name ) )
 		{
-			FileStream file_stream = File.Open( Application.dataPath + "/" + file_name, FileMode.Open );
+			FileStream file_stream = File.Open( Application.persistentDataPath + "/" + file_name, FileMode.Open );
 			file_stream.SetLength( 0 );
 			file_stream.Close();
 		}
 
 		Messenger.Broadcast( "SaveComplete", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	/// <summary>
+	/// Lets a save file name only the game's own types, primitives, strings, arrays and generic
+	/// collections of those, so a replaced file cannot make the formatter build anything else.
+	/// </summary>
+	private class SaveBinder : SerializationBinder
+	{
+		private readonly Type m_SavedType;
+
+		public SaveBinder( Type saved_type )
+		{
+			m_SavedType = saved_type;
+		}
+
+		public override Type BindToType( string assemblyName, string typeName )
+		{
+			Type type = Type.GetType( typeName + ", " + assemblyName );
+			if ( type == null || !IsAllowed( type ) )
+				throw new SerializationException( "Save file names a type that is not saved: " + typeName );
+			return type;
+		}
+
+		private bool IsAllowed( Type type )
+		{
+			if ( type.IsArray )
+				return IsAllowed( type.GetElementType() );
+			if ( type.IsPrimitive || type.IsEnum || type == typeof(string) || type.Assembly == m_SavedType.Assembly )
+				return true;
+			return type.IsGenericType && type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All( IsAllowed );
+		}
 	}
 
 }

@@ -44,6 +44,7 @@ public class InputTests : Scene
     {
         PlayerInput input = Player(PlayerInput.INPUTMODE.KEYBOARD);
         Assert.Equal(Move.RIGHT, Keys(input, 1f));
+        Assert.Equal(Move.NONE, Keys(input, 0f, 1f));
         Assert.Equal(Move.LEFT, Keys(input, -1f));
         Assert.Equal(Move.DOWN, Keys(input, 0f, -1f));
         Assert.Equal(Move.NONE, Keys(input, 0f));
@@ -116,6 +117,8 @@ public class InputTests : Scene
         Assert.True(b.left);
         Assert.Same(a, Multistick.WhichStick(a, b));
         Assert.Equal(Multistick.State.BUTTON, b.state);
+        a.Update(new Vector2(0.53f, 0.5f));
+        Assert.True(a.left && !a.right);
         a.Up();
         Assert.False(a.InUse);
     }

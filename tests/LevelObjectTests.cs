@@ -97,12 +97,15 @@ public class LevelObjectTests : Scene
         PlayerAt(6f);
         wall.SetActive(false);
         PlayerAt(6f);
+        wall.SetActive(true);
+        PlayerAt(6f);
         PlayerAt(5f);
+        wall.SetActive(false);
         PlayerAt(30f);
         PlayerAt(5f);
         m_Level.IsPlayerDead = true;
         PlayerAt(5f);
-        Assert.Equal(new[] { "exit", "enter", "exit", "enter", "reset" }, m_Heard);
+        Assert.Equal(new[] { "enter", "exit", "enter", "reset" }, m_Heard);
     }
 
     [Fact]

@@ -105,7 +105,7 @@ public class MenuTests : Scene
         Press("Action");
         Press("Escape");
         Assert.Equal(new[] { "Volume 5", "Open", "Open", "Back" }, m_Heard);
-        Assert.True(File.Exists(Path.Combine(Application.dataPath, "PlayerPrefs.txt")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
         Press("Action");
         Assert.Equal(4, m_Heard.Count);
     }
@@ -189,5 +189,13 @@ public class MenuTests : Scene
         Build(mobile, desktop, Item<SendMessage>("Play", -2));
         Assert.Equal(new[] { "Quit", "Play" }, m_Menu.m_Items.Select(i => i.name));
         Assert.False(mobile.activeSelf);
+
+        m_Menu.m_Items.Clear();
+        Enter();
+        Input("Vertical", -1f);
+        Input("Horizontal", 1f);
+        Press("Action");
+        Press("Escape");
+        Assert.Equal(new[] { "Back" }, m_Heard);
     }
 }

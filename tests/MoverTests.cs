@@ -37,6 +37,9 @@ public class MoverTests : Scene
         mover.Play();
         Frames(2, 1f);
         Near(new Vector3(5.8f, 6.4f), mover.transform.localPosition);
+        mover.Play(1);
+        Frames(4, 1f);
+        Near(new Vector3(4.6f, 4.8f), mover.transform.localPosition);
     }
 
     MoveOverTime Platform(bool start, float delay, bool loop)
@@ -193,9 +196,12 @@ public class MoverTests : Scene
     {
         MaskLink front = Make<MaskLink>("Front", m => SetField(m, "m_Layer", 2), typeof(SpriteRenderer));
         MaskLink back = Make<MaskLink>("Back", m => SetField(m, "m_Layer", 3), typeof(SpriteRenderer));
+        MaskLink early = Make<MaskLink>("Early", null, typeof(SpriteRenderer));
+        early.Layer = 4;
         Frames(1);
         back.Layer = 5;
         Assert.Equal(2, front.GetComponent<SpriteRenderer>().material.GetInt("_Layer"));
         Assert.Equal(5, back.GetComponent<SpriteRenderer>().material.GetInt("_Layer"));
+        Assert.Equal(4, early.GetComponent<SpriteRenderer>().material.GetInt("_Layer"));
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -17,6 +18,8 @@ public class SaveTests : Scene
     [Fact]
     public void ObjectsAndPrefsAreSavedAndReadBack()
     {
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Game"), "");
+        Application.dataPath = Path.Combine(Application.persistentDataPath, "Game", "Data");
         var heard = new List<string>();
         Action started = () => heard.Add("SaveStarted"), complete = () => heard.Add("SaveComplete");
         Messenger.AddListener("SaveStarted", started);
@@ -27,7 +30,7 @@ public class SaveTests : Scene
         Messenger.RemoveListener("SaveStarted", started);
         Messenger.RemoveListener("SaveComplete", complete);
         Assert.Equal(new[] { "SaveStarted", "SaveComplete" }, heard);
-        Assert.True(File.Exists(Path.Combine(Application.dataPath, "progress.bin")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "progress.bin")));
 
         Progress loaded = null;
         Assert.True(SaveManager.LoadObject(ref loaded, "progress.bin"));
@@ -54,13 +57,17 @@ public class SaveTests : Scene
 
         Progress nothing = null;
         SaveManager.SaveObject(ref nothing, "null.bin");
-        Assert.False(File.Exists(Path.Combine(Application.dataPath, "null.bin")));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "null.bin")));
 
         SaveManager.SaveObject(ref kept, "cleared.bin");
         SaveManager.ClearFile("cleared.bin");
         Progress other = new Progress { m_Level = 1 };
         Assert.True(SaveManager.LoadObject(ref other, "cleared.bin"));
         Assert.Equal(1, other.m_Level);
+
+        Version foreign = new Version(1, 2);
+        SaveManager.SaveObject(ref foreign, "foreign.bin");
+        Assert.Throws<SerializationException>(() => SaveManager.LoadObject(ref other, "foreign.bin"));
     }
 
     [Fact]

@@ -11,14 +11,14 @@ public abstract class Scene : IDisposable
     protected Scene()
     {
         EngineLoop.Reset();
-        Application.dataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+        Application.dataPath = Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
         Application.platform = RuntimePlatform.LinuxPlayer;
     }
 
     public void Dispose()
     {
         EngineLoop.Reset();
-        Directory.Delete(Application.dataPath, true);
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     /// <summary>Adds a component to an inactive object, lets init set it up as the scene file

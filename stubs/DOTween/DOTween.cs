@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): tweens that run over the frames that EngineLoop plays.
 // To, Sequence (Append, AppendCallback, AppendInterval), DelayedCall, the DOMove, DOLocalMove,
-// DOScale and DOTime shortcuts, eases, loops (-1 forever, Yoyo), OnComplete, Pause, Play,
+// DOScale and DOTime shortcuts, eases, loops (-1 forever, Yoyo), OnComplete, SetTarget, Pause, Play,
 // TogglePause, Rewind, SmoothRewind and Kill. Written from the game's calls alone.
 using System;
 using System.Collections.Generic;
@@ -222,6 +222,7 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate) where T : Tween { return t; }
         public static T SetRecyclable<T>(this T t, bool recyclable) where T : Tween { return t; }
         public static T SetAutoKill<T>(this T t, bool autoKill) where T : Tween { t.m_AutoKill = autoKill; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.m_Target = target; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.m_OnComplete = action; return t; }
 
         public static Sequence Append(this Sequence s, Tween t)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime services: Time, Debug, Screen, Application, PlayerPrefs, Input,
 // Camera, Gizmos and the inspector attributes. Values a device would give (screen, touches, keys)
-// are set by the host; PlayerPrefs live in a file under Application.dataPath.
+// are set by the host; PlayerPrefs live in a file under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,16 +40,17 @@ namespace UnityEngine
     public static class Application
     {
         public static string dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string persistentDataPath = dataPath;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
     }
 
-    /// <summary>Kept in memory; Save writes them to PlayerPrefs.txt in Application.dataPath, and
+    /// <summary>Kept in memory; Save writes them to PlayerPrefs.txt in Application.persistentDataPath, and
     /// the first call of a run reads that file back.</summary>
     public static class PlayerPrefs
     {
         private static Dictionary<string, string> s_Prefs;
 
-        private static string FilePath { get { return Path.Combine(Application.dataPath, "PlayerPrefs.txt"); } }
+        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
         private static Dictionary<string, string> Prefs
         {
@@ -94,7 +95,7 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(Application.dataPath);
+            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "\t" + p.Value));
         }
     }
