@@ -78,15 +78,10 @@ public static class Messenger
         {
             // Select is lazy. Each listener is called only when the loop reaches it, so returnCall
             // handles one result before the next listener runs.
-            foreach (TReturn item in dels.Select(del => del()).Cast<TReturn>())
+            foreach (TReturn item in dels.Select(del => del()))
             {
                 returnCall(item);
             }
         }
-    }
-
-    private static TReturn ms<TReturn>(Func<TReturn> del)
-    {
-        return del();
     }
 }

@@ -71,7 +71,7 @@ public static class Messenger<T, U, V>
         {
             // Lazy query. Listener n+1 is called only after returnCall has handled the result of
             // listener n.
-            var items = from del in dels select del(arg1, arg2, arg3) into item select (TReturn)item;
+            var items = from del in dels select del(arg1, arg2, arg3);
             foreach (TReturn item in items)
             {
                 returnCall(item);

@@ -71,7 +71,7 @@ public static class Messenger<T, U>
         {
             // This query behaves like Select in the one-argument version. It is lazy, with one
             // listener call followed by one returnCall.
-            var items = from del in dels select del(arg1, arg2) into item select (TReturn)item;
+            var items = from del in dels select del(arg1, arg2);
             foreach (TReturn item in items)
             {
                 returnCall(item);

@@ -72,7 +72,7 @@ public static class Messenger<T>
         {
             // Lazy query. Each listener runs only when the loop reaches it, so returnCall for one
             // result runs before the next listener is called.
-            var items = dels.Select(del => del(arg1)).Cast<TReturn>();
+            var items = dels.Select(del => del(arg1));
             foreach (TReturn item in items)
             {
                 returnCall(item);
