@@ -124,11 +124,11 @@ public class MoveToCamPos : MonoBehaviour
 
     public void RecalculateDir(bool init = false)
     {
-        Vector2 temp = Utils.GetWidthHeight(m_MainCam);
-        temp.x = 379.0f;
+        Vector2 viewSize = Utils.GetWidthHeight(m_MainCam);
+        viewSize.x = 379.0f;
         // The end point is measured from the camera centre: half the view size, minus the right
         // and top offsets.
-        m_EndPoint = temp / 2 - new Vector2(m_RightOffset, m_TopOffset) + Utils.Vector3to2(Camera.main.transform.position);
+        m_EndPoint = viewSize / 2 - new Vector2(m_RightOffset, m_TopOffset) + Utils.Vector3to2(Camera.main.transform.position);
 
         if (m_ToWorldPos)
         {

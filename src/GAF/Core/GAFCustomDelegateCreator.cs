@@ -17,11 +17,9 @@ namespace GAF.Core
 
 		private static Func<string, GAFTexturesResourceInternal> Creator(object _Target, string _Method)
 		{
-		    Func<string, GAFTexturesResourceInternal> caller = null;
-
             // GetMethod finds only public methods, which must take a string and return
             // GAFTexturesResourceInternal.
-            caller = Delegate.CreateDelegate(typeof(Func<string, GAFTexturesResourceInternal>), _Target, _Target.GetType().GetMethod(_Method)) as Func<string, GAFTexturesResourceInternal>;
+            var caller = Delegate.CreateDelegate(typeof(Func<string, GAFTexturesResourceInternal>), _Target, _Target.GetType().GetMethod(_Method)) as Func<string, GAFTexturesResourceInternal>;
 
             return caller;
 		}
