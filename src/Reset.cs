@@ -42,16 +42,16 @@ public class Reset : MonoBehaviour
 
 	public void TryReset( bool died, bool left_area )
 	{
-		bool LeaveEvent = m_LeaveEvent.GetPersistentEventCount() > 0;
-		bool ResetEvent = m_ResetEvent.GetPersistentEventCount() > 0;
+		bool has_leave_event = m_LeaveEvent.GetPersistentEventCount() > 0;
+		bool has_reset_event = m_ResetEvent.GetPersistentEventCount() > 0;
 
 		if ( m_CanReset )
 			ResetObject();
 
-		if ( LeaveEvent && left_area && m_CanReset)
+		if ( has_leave_event && left_area && m_CanReset)
 			LeaveReset();
 
-		if ( ResetEvent && died && m_CanReset )
+		if ( has_reset_event && died && m_CanReset )
 			DeadReset();
 	}
 	
@@ -80,10 +80,10 @@ public class Reset : MonoBehaviour
 	{
 		m_StartingPos = transform.localPosition;
 
-		TileData Data = GetComponent<TileData>();
+		TileData data = GetComponent<TileData>();
 
-		if ( Data != null )
-			m_LevelTag = Data.m_LevelRef.name;
+		if ( data != null )
+			m_LevelTag = data.m_LevelRef.name;
 	}
 
 }
