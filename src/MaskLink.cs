@@ -23,19 +23,17 @@ public class MaskLink : MonoBehaviour
 
     void Start()
     {
-        if (m_Material == null)
-        {
-            // Reading .material gives this renderer its own material instance, so setting _Layer
-            // here leaves other sprites unchanged.
-            m_Material = GetComponent<SpriteRenderer>().material;
-        }
         UpdateMaterial();
     }
 
     private void UpdateMaterial()
     {
         if (m_Material == null)
+        {
+            // Reading .material gives this renderer its own material instance, so setting _Layer
+            // here leaves other sprites unchanged.
             m_Material = GetComponent<SpriteRenderer>().material;
+        }
         m_Material.SetInt("_Layer", m_Layer);
     }
 }
